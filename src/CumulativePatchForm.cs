@@ -323,9 +323,10 @@ namespace CumulativePatch
         /// <param name="e">provides reference to the events</param>
         private void instancesToPatchGrid_SelectionChanged(object sender, EventArgs e)
         {
-            // CurrentRow can be null when the selection is cleared, such as during a data source
-            // rebind.
-            descriptionOfPatch.Text = ((InstancesToPatch)((DataGridView)sender).CurrentRow.DataBoundItem).Description;
+            // CurrentRow is null when the selection is cleared, such as during a data source
+            // rebind, and the description is then left as it is.
+            if (((DataGridView)sender).CurrentRow != null)
+                descriptionOfPatch.Text = ((InstancesToPatch)((DataGridView)sender).CurrentRow.DataBoundItem).Description;
         }
 
         /// <summary>
