@@ -114,8 +114,16 @@ static class StandIns
                     Find<Button>(form, "CancelBtn").PerformClick();
                 }
             };
+            ThreadExceptionEventHandler thrown = (sender, e) =>
+            {
+                failure = failure ?? e.Exception;
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    open.Dispose();
+                }
+            };
             Application.Idle += idle;
-            Application.ThreadException += (sender, e) => failure = failure ?? e.Exception;
+            Application.ThreadException += thrown;
             try
             {
                 typeof(RunPatch).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
@@ -123,6 +131,11 @@ static class StandIns
             catch (TargetInvocationException ex)
             {
                 failure = failure ?? ex.InnerException;
+            }
+            finally
+            {
+                Application.Idle -= idle;
+                Application.ThreadException -= thrown;
             }
         });
         ui.SetApartmentState(ApartmentState.STA);
