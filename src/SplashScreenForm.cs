@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace CumulativePatch
 {
     /// <summary>
-    /// The small borderless form shown while the patcher starts, with one status line.
+    /// The small form shown while the patcher starts, with one status line.
     /// </summary>
     public class SplashScreenForm : Form, ISplashForm
     {

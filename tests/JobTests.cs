@@ -24,9 +24,23 @@ public class JobTests
         }
     }
 
-    static int RowOf(DataGridView grid, string folder)
+    /// <summary>
+    /// Runs the patcher on a patchable copy and one at the final version, handing the test the
+    /// form, its grid and the two copies' rows.
+    /// </summary>
+    static void RunOnPatchableAndCurrent(Action<CumulativePatchForm, DataGridView, DataGridViewRow, DataGridViewRow> test)
     {
-        return grid.Rows.Cast<DataGridViewRow>().Single(r => ((InstancesToPatch)r.DataBoundItem).PathToInstance == folder).Index;
+        StandIns.Reset();
+        string patchable = StandIns.Copy("patchable", "3.5.3.0");
+        string current = StandIns.Copy("current", "3.5.4.0");
+        using (StandIns.TryPatchFiles())
+        {
+            StandIns.RunPatcher(form =>
+            {
+                DataGridView grid = StandIns.Find<DataGridView>(form, "instancesToPatchGrid");
+                test(form, grid, StandIns.GridRow(grid, patchable), StandIns.GridRow(grid, current));
+            });
+        }
     }
 
     [Fact]
@@ -85,45 +99,31 @@ public class JobTests
     [Fact]
     public void SelectingARowShowsItsDescription()
     {
-        StandIns.Reset();
-        string patchable = StandIns.Copy("patchable", "3.5.3.0");
-        string current = StandIns.Copy("current", "3.5.4.0");
-        using (StandIns.TryPatchFiles())
+        RunOnPatchableAndCurrent((form, grid, patchable, current) =>
         {
-            StandIns.RunPatcher(form =>
-            {
-                DataGridView grid = StandIns.Find<DataGridView>(form, "instancesToPatchGrid");
-                TextBox details = StandIns.Find<TextBox>(form, "descriptionOfPatch");
-                Click(grid, 2, RowOf(grid, current));
-                Assert.Equal("Instance at Desired Version.", details.Text);
-                Click(grid, 2, RowOf(grid, patchable));
-                Assert.Equal("Patch Version 3.5.3.0 will include the following:" + NL + "A database upgrade to local and network databases." + NL + NL, details.Text);
-            });
-        }
+            TextBox details = StandIns.Find<TextBox>(form, "descriptionOfPatch");
+            Click(grid, 2, current.Index);
+            Assert.Equal("Instance at Desired Version.", details.Text);
+            Click(grid, 2, patchable.Index);
+            Assert.Equal("Patch Version 3.5.3.0 will include the following:" + NL + "A database upgrade to local and network databases." + NL + NL, details.Text);
+        });
     }
 
     [Fact]
     public void CheckboxTicksOnlyPatchableRows()
     {
-        StandIns.Reset();
-        string patchable = StandIns.Copy("patchable", "3.5.3.0");
-        string current = StandIns.Copy("current", "3.5.4.0");
-        using (StandIns.TryPatchFiles())
+        RunOnPatchableAndCurrent((form, grid, patchable, current) =>
         {
-            StandIns.RunPatcher(form =>
-            {
-                DataGridView grid = StandIns.Find<DataGridView>(form, "instancesToPatchGrid");
-                grid.Refresh();
-                Click(grid, 0, RowOf(grid, patchable));
-                Assert.True(StandIns.Row(grid, patchable).IsChecked);
-                Click(grid, 0, RowOf(grid, patchable));
-                Assert.False(StandIns.Row(grid, patchable).IsChecked);
-                Click(grid, 0, RowOf(grid, current));
-                Assert.False(StandIns.Row(grid, current).IsChecked);
-                Assert.Equal(Color.Gainsboro, grid.Rows[RowOf(grid, current)].Cells[0].Style.BackColor);
-                Assert.NotEqual(Color.Gainsboro, grid.Rows[RowOf(grid, patchable)].Cells[0].Style.BackColor);
-            });
-        }
+            grid.Refresh();
+            Click(grid, 0, patchable.Index);
+            Assert.True(((InstancesToPatch)patchable.DataBoundItem).IsChecked);
+            Click(grid, 0, patchable.Index);
+            Assert.False(((InstancesToPatch)patchable.DataBoundItem).IsChecked);
+            Click(grid, 0, current.Index);
+            Assert.False(((InstancesToPatch)current.DataBoundItem).IsChecked);
+            Assert.Equal(Color.Gainsboro, current.Cells[0].Style.BackColor);
+            Assert.NotEqual(Color.Gainsboro, patchable.Cells[0].Style.BackColor);
+        });
     }
 
     [Fact]
@@ -137,7 +137,7 @@ public class JobTests
             StandIns.RunPatcher(form =>
             {
                 DataGridView grid = StandIns.Find<DataGridView>(form, "instancesToPatchGrid");
-                Click(grid, 0, RowOf(grid, ticked));
+                Click(grid, 0, StandIns.GridRow(grid, ticked).Index);
                 StandIns.Find<Button>(form, "ProceedBtn").PerformClick();
 
                 string temp = Application.StartupPath;

@@ -78,9 +78,14 @@ static class StandIns
         return (T)form.Controls.Find(name, true)[0];
     }
 
+    public static DataGridViewRow GridRow(DataGridView grid, string folder)
+    {
+        return grid.Rows.Cast<DataGridViewRow>().Single(r => ((InstancesToPatch)r.DataBoundItem).PathToInstance == folder);
+    }
+
     public static InstancesToPatch Row(DataGridView grid, string folder)
     {
-        return grid.Rows.Cast<DataGridViewRow>().Select(r => (InstancesToPatch)r.DataBoundItem).Single(i => i.PathToInstance == folder);
+        return (InstancesToPatch)GridRow(grid, folder).DataBoundItem;
     }
 
     /// <summary>
