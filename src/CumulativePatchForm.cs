@@ -92,6 +92,7 @@ namespace CumulativePatch
         bool SetUpInstanceToPatchForm()
         {
             int numberThatCanHavePatchesAvailable = 0;
+            int numberAtDesiredVersion = 0;
 
             #region Valid Instances
             foreach(InstancesToPatch instance in instancesToPatchColl)
@@ -101,8 +102,12 @@ namespace CumulativePatch
                 if (File.Exists(Path.Combine(instance.PathToInstance, @"Programs\app.ico")))
                 {
                     // The thumbnail is cut to 32x32 so every row's installed icon has the same
-                    // size whatever size the file on disk is.
-                    instance.InstalledIcon = Image.FromFile(Path.Combine(instance.PathToInstance, @"Programs\app.ico")).GetThumbnailImage(32, 32, null, IntPtr.Zero);                
+                    // size whatever size the file on disk is. The file's image is disposed so the
+                    // file is not held open.
+                    using (Image icon = Image.FromFile(Path.Combine(instance.PathToInstance, @"Programs\app.ico")))
+                    {
+                        instance.InstalledIcon = icon.GetThumbnailImage(32, 32, null, IntPtr.Zero);
+                    }
                 }
                 else
                 {
@@ -116,6 +121,7 @@ namespace CumulativePatch
                 {
                     instance.ProgressIconUpdate = this.progressIcons.Images["GreenCheck.ico"];
                     instance.Description = "Instance at Desired Version.";
+                    numberAtDesiredVersion++;
                 }
                 else
                 {
@@ -176,7 +182,7 @@ namespace CumulativePatch
             }
 
             // Changes the updates available field
-            updatesAvail.Text = string.Format("({0} available, {1} up-to-date)", numberThatCanHavePatchesAvailable, (instancesToPatchColl.Count - numberThatCanHavePatchesAvailable));
+            updatesAvail.Text = string.Format("({0} available, {1} up-to-date)", numberThatCanHavePatchesAvailable, numberAtDesiredVersion);
 
             instancesToPatchGrid.DataSource = instancesToPatchColl;
             return true;
@@ -205,8 +211,9 @@ namespace CumulativePatch
                     // Strip off the file name and the remainder is the path that the process came out of.
                     string directoryName = Path.GetDirectoryName(fileName);                                            
                     
-                    // We found a match, do not patch this instance
-                    if (directoryName.StartsWith(pathToInstance, StringComparison.InvariantCultureIgnoreCase))
+                    // We found a match, do not patch this instance. Both end in a separator so a
+                    // sibling folder such as "App10" does not match "App1".
+                    if ((directoryName + Path.DirectorySeparatorChar).StartsWith(pathToInstance.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))
                     {
                         Log.WriteLn(string.Format("{0} has a process launched from this folder and the instance is not valid for a patch.", pathToInstance));
                         return true;

@@ -25,13 +25,17 @@ namespace CumulativePatch
 
         /// <summary>
         /// Each value under the Instances key holds an install folder, and the value names are
-        /// ignored. If the key is missing, OpenSubKey returns null and reading Name throws.
+        /// ignored. If the key is missing, OpenSubKey returns null and the list is empty.
         /// </summary>
         private System.Collections.ArrayList SearchTheRegistry()
         {
             System.Collections.ArrayList foundList = new System.Collections.ArrayList();
             RegistryKey ofRegistry;
             ofRegistry = Registry.LocalMachine.OpenSubKey("SOFTWARE\\DaldaRen Software\\DaldaRen V3\\Instances"); 
+            if (ofRegistry == null)
+            {
+                return foundList;
+            }
 
             Log.WriteLn("");
             Log.WriteLn(string.Format("Looking in the registry at {0} for instances of DaldaRen V3", ofRegistry.Name));
@@ -91,17 +95,17 @@ namespace CumulativePatch
 
         /// <summary>
         /// Compares the first two dot-separated parts as text, so "5.1.200" matches "5.1.0" but
-        /// "5.01" does not match "5.1". A version with no dot throws IndexOutOfRangeException.
+        /// "5.01" does not match "5.1". A missing version, or one with no dot, does not match.
         /// </summary>
         private bool IsFileVersionSameMajorMinor(string productVersion)
         {
 
             string versionToUseForPatch = PatchInformationCollection.VersionToBeAfterPatchIsApplied();
             
-            string[] instanceVersionArray = productVersion.Split(new char[] { '.' });
+            string[] instanceVersionArray = (productVersion ?? string.Empty).Split(new char[] { '.' });
             string[] patchVersionArray = versionToUseForPatch.Split( new char[] { '.'} );
             
-            if ( ( instanceVersionArray[0] == patchVersionArray[0] ) && ( instanceVersionArray[1] == patchVersionArray[1] ) )
+            if ( ( instanceVersionArray.Length > 1 ) && ( instanceVersionArray[0] == patchVersionArray[0] ) && ( instanceVersionArray[1] == patchVersionArray[1] ) )
             {
                 return true;
             }

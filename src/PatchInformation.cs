@@ -220,10 +220,11 @@ namespace CumulativePatch
                         string dbFilePatch = Path.Combine(PatchInformationCollection.tempFolder, DatabaseToUseForDBUpgrade + ".mdf");
                         if (File.Exists(dbFilePatch))
                         {
-                            // The argument string is the temp folder plus a backslash and a space,
-                            // then the database base name, then fixed trailing words. With folder
-                            // "C:\T" and database "Main" it begins "C:\T\ Main".
-                            string commandLine = PatchInformationCollection.tempFolder + "\\ " + DatabaseToUseForDBUpgrade + " 8-18-08 Patch";
+                            // The argument string is the quoted temp folder with a trailing backslash,
+                            // doubled so the quote still closes, then the database base name, then
+                            // fixed trailing words. With folder "C:\T" and database "Main" it begins
+                            // "C:\T\\" Main.
+                            string commandLine = "\"" + PatchInformationCollection.tempFolder + @"\\"" " + DatabaseToUseForDBUpgrade + " 8-18-08 Patch";
 
                             using (Process dbUpgradePatchProcess = Process.Start(new ProcessStartInfo() { FileName = dbUpgradeExecutable, Arguments = commandLine, WorkingDirectory = Path.GetDirectoryName(dbUpgradeExecutable) }))
                             {
@@ -253,9 +254,9 @@ namespace CumulativePatch
                             if (File.Exists(dataFilePath))
                             {
                                 createArgs = true;
-                                // Each path is appended with a trailing space, giving for example
-                                // "... C:\T\a.dat C:\T\b.dat ".
-                                ofDataargs = ofDataargs + Path.Combine(PatchInformationCollection.tempFolder, dataFile) + " ";
+                                // Each path is appended quoted with a trailing space, giving for
+                                // example ... "C:\T\a.dat" "C:\T\b.dat" .
+                                ofDataargs = ofDataargs + "\"" + Path.Combine(PatchInformationCollection.tempFolder, dataFile) + "\" ";
                             }
 
                         }

@@ -106,11 +106,12 @@ namespace CumulativePatch
                     while ((entry = zipStream.GetNextEntry()) != null)
                     {
                         // Folder entries have an empty file name and are skipped. Files are
-                        // created at the full entry.Name, folder part included.
+                        // created at the full entry.Name, whose folder part is created first.
                         string file = Path.GetFileName(entry.Name);
                         if (file != string.Empty)
                         {
                             Log.WriteLn(string.Format("Unzipping {0} from PatchFiles.zip and placing in {1}", file, tempFolder));
+                            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(tempFolder, entry.Name)));
                             using (FileStream streamWriter = File.Create(Path.Combine(tempFolder, entry.Name)))
                             {
                                 int size = 2048;

@@ -89,7 +89,7 @@ public class JobTests
                 Assert.Equal(new Size(16, 16), StandIns.Row(grid, busy).InstalledIcon.Size);
                 Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.NotNull(r.Cells[4].Value));
                 Assert.Equal("3.5.4.0", StandIns.Find<Label>(form, "versionOfPatcher").Text);
-                Assert.Equal("(1 available, 3 up-to-date)", StandIns.Find<Label>(form, "updatesAvail").Text);
+                Assert.Equal("(1 available, 1 up-to-date)", StandIns.Find<Label>(form, "updatesAvail").Text);
                 Assert.True(StandIns.Find<Button>(form, "ProceedBtn").Visible);
             });
             running.Kill();
@@ -145,10 +145,10 @@ public class JobTests
                 string[] record = StandIns.RecordLines();
                 Assert.Equal(new[] { "RTPatch.exe", "DBUpgrade.exe", "OfDataImport.exe", "PAESetup.exe", "ThirdParty.exe", "ThirdParty2.exe", "RTPatch.exe", "ThirdParty.exe", "DBUpgrade.exe" }, record.Select(line => line.Split('|')[0].Trim()));
                 Assert.Equal("RTPatch.exe |  | " + programs, record[0]);
-                Assert.Equal("OfDataImport.exe | Yes No |0| |0| " + temp + "/Parts.ofdata " + temp + "/Tools.ofdata | " + programs, record[2]);
+                Assert.Equal("OfDataImport.exe | Yes, No, |0|, |0|, " + temp + "/Parts.ofdata, " + temp + "/Tools.ofdata | " + programs, record[2]);
                 Assert.Equal("PAESetup.exe | /qn | " + Environment.CurrentDirectory, record[3]);
                 string log = File.ReadAllText(Path.Combine(temp, "CumulativePatch.log"));
-                Assert.Contains("Running DBUprade.exe with an command line of " + ticked + "/Programs\\DBUpgrade.exe " + temp + "\\ Main 8-18-08 Patch", log);
+                Assert.Contains("Running DBUprade.exe with an command line of " + ticked + "/Programs\\DBUpgrade.exe \"" + temp + "\\\\\" Main 8-18-08 Patch", log);
                 Assert.Contains("Running patch 3.5.2.0 on " + ticked, log);
                 string config = File.ReadAllText(Path.Combine(programs, "MaterialManagement.exe.config"));
                 string pae = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\bribeLio\\PAE\\";

@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using ICSharpCode.SharpZipLib.Zip;
 using CumulativePatch;
 using Xunit;
 
@@ -30,6 +33,23 @@ public class RuleTests
         PatchInformationCollection.tempFolder = Path.Combine(StandIns.Stubs, "trypatch");
 
         Assert.Equal(new[] { kept }, new InstancesToPatchCollection().Cast<InstancesToPatch>().Select(c => c.PathToInstance));
+        StandIns.Run("rm", "-rf", Path.Combine(StandIns.Root, "reg"));
+        Assert.Empty(new InstancesToPatchCollection());
+    }
+
+    [Fact]
+    public void UnzipCreatesTheFolderOfANestedFile()
+    {
+        StandIns.Reset();
+        string zipped = Path.Combine(StandIns.Root, "zipped");
+        Directory.CreateDirectory(Path.Combine(zipped, "sub"));
+        File.WriteAllText(Path.Combine(zipped, "sub", "Nested.ofdata"), "data");
+        new FastZip().CreateZip(Path.Combine(StandIns.Root, "PatchFiles.zip"), zipped, true, null);
+        PatchInformationCollection.tempFolder = StandIns.Root;
+
+        typeof(PatchInformationCollection).GetMethod("UnZipResorcesInTempFolder", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(FormatterServices.GetUninitializedObject(typeof(PatchInformationCollection)), null);
+        Assert.Equal("data", File.ReadAllText(Path.Combine(StandIns.Root, "sub", "Nested.ofdata")));
     }
 
     [Fact]
@@ -74,5 +94,18 @@ public class RuleTests
         new PatchInformation(PatchInformationCollection.tempFolder, "Absent").RunPatchOnInstance(copy);
         Assert.Empty(StandIns.RecordLines());
         Assert.Equal(config, File.ReadAllText(Path.Combine(copy, "Programs", "MaterialManagement.exe.config")));
+    }
+
+    [Fact]
+    public void ArgumentsKeepATempFolderWithSpacesWhole()
+    {
+        StandIns.Reset();
+        string programs = Path.Combine(StandIns.Copy("copy", "3.5.1.0"), "Programs");
+        string temp = PatchInformationCollection.tempFolder = WriteIni("temp folder", "[Spaces]\nDatabaseToUse=Main.mdf\nOfDataFilesToImport1=Parts.ofdata\n");
+        File.WriteAllText(Path.Combine(temp, "Main.mdf"), "");
+        File.WriteAllText(Path.Combine(temp, "Parts.ofdata"), "");
+
+        new PatchInformation(temp, "Spaces").RunPatchOnInstance(Path.GetDirectoryName(programs));
+        Assert.Equal(new[] { "DBUpgrade.exe | " + temp + "\\, Main, 8-18-08, Patch | " + programs, "OfDataImport.exe | Yes, No, |0|, |0|, " + temp + "/Parts.ofdata | " + programs }, StandIns.RecordLines());
     }
 }
