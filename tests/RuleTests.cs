@@ -100,12 +100,13 @@ public class RuleTests
     public void ArgumentsKeepATempFolderWithSpacesWhole()
     {
         StandIns.Reset();
-        string programs = Path.Combine(StandIns.Copy("copy", "3.5.1.0"), "Programs");
+        string copy = StandIns.Copy("copy", "3.5.1.0");
+        string programs = Path.Combine(copy, "Programs");
         string temp = PatchInformationCollection.tempFolder = WriteIni("temp folder", "[Spaces]\nDatabaseToUse=Main.mdf\nOfDataFilesToImport1=Parts.ofdata\n");
         File.WriteAllText(Path.Combine(temp, "Main.mdf"), "");
         File.WriteAllText(Path.Combine(temp, "Parts.ofdata"), "");
 
-        new PatchInformation(temp, "Spaces").RunPatchOnInstance(Path.GetDirectoryName(programs));
+        new PatchInformation(temp, "Spaces").RunPatchOnInstance(copy);
         Assert.Equal(new[] { "DBUpgrade.exe | " + temp + "\\, Main, 8-18-08, Patch | " + programs, "OfDataImport.exe | Yes, No, |0|, |0|, " + temp + "/Parts.ofdata | " + programs }, StandIns.RecordLines());
     }
 }
