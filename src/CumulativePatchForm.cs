@@ -141,7 +141,7 @@ namespace CumulativePatch
                         {
                             // A copy with a running program never becomes valid, so none of the
                             // later patches are queued for it either.
-                            if (InstanceHasProcesssRunning(instance.PathToInstance))
+                            if (InstanceHasProcessRunning(instance.PathToInstance))
                             {
                                 instance.ProgressIconUpdate = this.progressIcons.Images["RedX.ico"];
                                 instance.Description = "Instance is not Available for a patch because this instance has a program running from this folder.";
@@ -193,7 +193,7 @@ namespace CumulativePatch
         /// </summary>
         /// <param name="pathToInstance"></param>
         /// <returns></returns>
-        private bool InstanceHasProcesssRunning(string pathToInstance)
+        private bool InstanceHasProcessRunning(string pathToInstance)
         {
             // This scans every process on the machine, so its cost grows with the process count
             // and it runs once for each matching instance.

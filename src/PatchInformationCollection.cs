@@ -58,7 +58,7 @@ namespace CumulativePatch
             // already in tempFolder is still used.
             if (CopyResourceFileToTemp())
             {
-                this.UnZipResorcesInTempFolder();
+                this.UnZipResourcesInTempFolder();
             }
 
             SetUpPatchInformation();
@@ -89,7 +89,7 @@ namespace CumulativePatch
             return true;
         }
 
-        private bool UnZipResorcesInTempFolder()
+        private bool UnZipResourcesInTempFolder()
         {
             
                 FileStream buildFileStream = new FileStream(Path.Combine(tempFolder, "PatchFiles.zip"), FileMode.Open, FileAccess.Read, FileShare.Read);

@@ -47,7 +47,7 @@ public class RuleTests
         new FastZip().CreateZip(Path.Combine(StandIns.Root, "PatchFiles.zip"), zipped, true, null);
         PatchInformationCollection.tempFolder = StandIns.Root;
 
-        typeof(PatchInformationCollection).GetMethod("UnZipResorcesInTempFolder", BindingFlags.NonPublic | BindingFlags.Instance)
+        typeof(PatchInformationCollection).GetMethod("UnZipResourcesInTempFolder", BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(FormatterServices.GetUninitializedObject(typeof(PatchInformationCollection)), null);
         Assert.Equal("data", File.ReadAllText(Path.Combine(StandIns.Root, "sub", "Nested.ofdata")));
     }
