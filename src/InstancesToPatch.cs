@@ -17,10 +17,7 @@ namespace CumulativePatch
         /// </summary> 
         public InstancesToPatchCollection()
         {
-            System.Collections.ArrayList instancesFromRegistry;
-            instancesFromRegistry = this.SearchTheRegistry();
-            
-            this.FilterInstances( instancesFromRegistry );
+            this.FilterInstances( this.SearchTheRegistry() );
         }
 
         /// <summary>
@@ -30,8 +27,7 @@ namespace CumulativePatch
         private System.Collections.ArrayList SearchTheRegistry()
         {
             System.Collections.ArrayList foundList = new System.Collections.ArrayList();
-            RegistryKey ofRegistry;
-            ofRegistry = Registry.LocalMachine.OpenSubKey("SOFTWARE\\DaldaRen Software\\DaldaRen V3\\Instances"); 
+            RegistryKey ofRegistry = Registry.LocalMachine.OpenSubKey("SOFTWARE\\DaldaRen Software\\DaldaRen V3\\Instances"); 
             if (ofRegistry == null)
             {
                 return foundList;
@@ -40,14 +36,13 @@ namespace CumulativePatch
             Log.WriteLn("");
             Log.WriteLn(string.Format("Looking in the registry at {0} for instances of DaldaRen V3", ofRegistry.Name));
 
-            string[] allInstallPaths = ofRegistry.GetValueNames();
+            string[] valueNames = ofRegistry.GetValueNames();
 
-            foreach ( string installPath in allInstallPaths)
+            foreach ( string valueName in valueNames)
             {
-                string instanceInstallKey;
-                instanceInstallKey = (string)ofRegistry.GetValue(installPath);
-                Log.WriteLn(string.Format("Instance found in the registry @ {0} - may be NOT be a valid install", instanceInstallKey));
-                foundList.Add(instanceInstallKey);
+                string installPath = (string)ofRegistry.GetValue(valueName);
+                Log.WriteLn(string.Format("Instance found in the registry @ {0} - may be NOT be a valid install", installPath));
+                foundList.Add(installPath);
                 
             }
 
@@ -77,8 +72,7 @@ namespace CumulativePatch
                         if (IsFileVersionSameMajorMinor(myFileVersionInfo.ProductVersion))
                         {
                             Log.WriteLn(string.Format("{0} contains a UI.exe file with a product version of: {1}", existingPath, myFileVersionInfo.ProductVersion));
-                            InstancesToPatch tester = new InstancesToPatch(existingPath, myFileVersionInfo.ProductVersion);
-                            this.Add(tester);
+                            this.Add(new InstancesToPatch(existingPath, myFileVersionInfo.ProductVersion));
                         }
 
                     }
@@ -119,9 +113,9 @@ namespace CumulativePatch
         /// <summary>
         /// Matches by reference, since InstancesToPatch does not override Equals.
         /// </summary>
-        public bool Contains(InstancesToPatch di)
+        public bool Contains(InstancesToPatch instance)
         {
-            return List.Contains(di);
+            return List.Contains(instance);
         }
 
         /// <summary>
