@@ -12,7 +12,7 @@ namespace CumulativePatch
     /// </summary>
     class PatchInformation
     {
-        string rTPatch = string.Empty;
+        string rtPatch = string.Empty;
         private string databaseToUseForDBUpgrade = string.Empty;
         ArrayList ofDataFilesToImport = new ArrayList();
         ArrayList thirdPartyAppsToLaunch = new ArrayList();
@@ -45,8 +45,8 @@ namespace CumulativePatch
 
         public string RTPatch
         {
-            get { return rTPatch; }
-            set { rTPatch = value; }
+            get { return rtPatch; }
+            set { rtPatch = value; }
         }
 
         public string DatabaseToUseForDBUpgrade
@@ -108,10 +108,9 @@ namespace CumulativePatch
             bool seekMoreDataFiles = true;
             while (seekMoreDataFiles)
             {
-                string ofDataFilekeyValue = string.Empty;
-                ofDataFilekeyValue = "OfDataFilesToImport" + i;
+                string ofDataFileKeyName = "OfDataFilesToImport" + i;
                 StringBuilder sB = new StringBuilder(500);
-                PatchInformationCollection.GetPrivateProfileString(patchInstance, ofDataFilekeyValue, "", sB, sB.Capacity, pathToINIFile);
+                PatchInformationCollection.GetPrivateProfileString(patchInstance, ofDataFileKeyName, "", sB, sB.Capacity, pathToINIFile);
                 if (sB.Length > 0)
                 {
                     Log.WriteLn(string.Format("Patch Info {0} contains {1}", patchInstance, sB));
@@ -137,10 +136,9 @@ namespace CumulativePatch
             bool seekMore3rdPartyApps = true;
             while (seekMore3rdPartyApps)
             {
-                string thirdPartyAppKeyValue = string.Empty;
-                thirdPartyAppKeyValue = "3rdPartyAppToExecute" + i;
+                string thirdPartyAppKeyName = "3rdPartyAppToExecute" + i;
                 StringBuilder sB = new StringBuilder(500);
-                PatchInformationCollection.GetPrivateProfileString(patchInstance, thirdPartyAppKeyValue, "", sB, sB.Capacity, pathToINIFile);
+                PatchInformationCollection.GetPrivateProfileString(patchInstance, thirdPartyAppKeyName, "", sB, sB.Capacity, pathToINIFile);
                 if (sB.Length > 0)
                 {
                     Log.WriteLn(string.Format("Patch Info {0} contains {1}", patchInstance, sB));
@@ -246,7 +244,7 @@ namespace CumulativePatch
                         // Stays false when none of the listed files exist, so the importer never
                         // starts with only the fixed leading arguments.
                         bool createArgs = false;
-                        string ofDataargs = @"Yes No ""|0|"" ""|0|"" ";
+                        string ofDataArgs = @"Yes No ""|0|"" ""|0|"" ";
 
                         foreach (string dataFile in OfDataFilesToImport)
                         {
@@ -256,16 +254,16 @@ namespace CumulativePatch
                                 createArgs = true;
                                 // Each path is appended quoted with a trailing space, giving for
                                 // example ... "C:\T\a.dat" "C:\T\b.dat" .
-                                ofDataargs = ofDataargs + "\"" + Path.Combine(PatchInformationCollection.tempFolder, dataFile) + "\" ";
+                                ofDataArgs = ofDataArgs + "\"" + Path.Combine(PatchInformationCollection.tempFolder, dataFile) + "\" ";
                             }
 
                         }
 
                         if (createArgs)
                         {
-                            using (Process ofDataPatchProcess = Process.Start(new ProcessStartInfo() { FileName = ofDataExe, Arguments = ofDataargs, WorkingDirectory = Path.Combine(pathToInstance, @"Programs\") }))
+                            using (Process ofDataPatchProcess = Process.Start(new ProcessStartInfo() { FileName = ofDataExe, Arguments = ofDataArgs, WorkingDirectory = Path.Combine(pathToInstance, @"Programs\") }))
                             {
-                                Log.WriteLn(string.Format("Running OfDataImport.exe with an command line of {0} {1}", ofDataExe, ofDataargs));
+                                Log.WriteLn(string.Format("Running OfDataImport.exe with an command line of {0} {1}", ofDataExe, ofDataArgs));
                                 ofDataPatchProcess.WaitForExit();
                             }
                         }

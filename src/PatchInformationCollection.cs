@@ -143,14 +143,13 @@ namespace CumulativePatch
         private void SetUpPatchInformation()
         {
             int i = 1;
-            bool keepAdding = false;
-            while (!keepAdding)
+            bool doneAdding = false;
+            while (!doneAdding)
             {
-                string keyValue = string.Empty;
-                keyValue = "Version" + i;
+                string keyName = "Version" + i;
 
                 StringBuilder sB = new StringBuilder(500);
-                PatchInformationCollection.GetPrivateProfileString("PatchChain", keyValue, "", sB, sB.Capacity, Path.Combine(tempFolder, "PatchInfoFile.ini"));
+                PatchInformationCollection.GetPrivateProfileString("PatchChain", keyName, "", sB, sB.Capacity, Path.Combine(tempFolder, "PatchInfoFile.ini"));
 
                 //There is no version I found so I am quitting this loop
                 if (sB.Length <= 0)
@@ -159,8 +158,7 @@ namespace CumulativePatch
                 }
                 Log.WriteLn("");
                 Log.WriteLn(string.Format("Patch Information for version {0} found in .ini file.", sB));
-                PatchInformation tester = new PatchInformation( PatchInformationCollection.tempFolder, sB.ToString() );
-                this.Add(tester);
+                this.Add(new PatchInformation( PatchInformationCollection.tempFolder, sB.ToString() ));
                 i++;
             }
         }
