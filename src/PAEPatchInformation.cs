@@ -83,10 +83,10 @@ namespace CumulativePatch
             if (this.PAEAppToLaunch != string.Empty)
             {
                 //Get the product database name
-                StringBuilder pDB = new StringBuilder(500);
-                PatchInformationCollection.GetPrivateProfileString(patchInstance, "PAEProductDatabase", "", pDB, pDB.Capacity, pathToINIFile);
-                Log.WriteLn(string.Format("Patch Info {0} contains {1}", patchInstance, pDB));
-                this.PAEProductDatabase = pDB.ToString();
+                StringBuilder productDB = new StringBuilder(500);
+                PatchInformationCollection.GetPrivateProfileString(patchInstance, "PAEProductDatabase", "", productDB, productDB.Capacity, pathToINIFile);
+                Log.WriteLn(string.Format("Patch Info {0} contains {1}", patchInstance, productDB));
+                this.PAEProductDatabase = productDB.ToString();
 
                 //Get the system database name
                 StringBuilder systemDB = new StringBuilder(500);
@@ -123,7 +123,7 @@ namespace CumulativePatch
                 {
                     foreach (XmlNode appSetting in child.ChildNodes)
                     {
-                        string appSettingName = appSetting.Attributes["key"].Value.ToString();
+                        string appSettingName = appSetting.Attributes["key"].Value;
                         if (appSettingName == "PAEProductDatabase")
                         {
                             // Both database paths point under Common Program Files, not under the
