@@ -20,9 +20,9 @@ namespace CumulativePatch
         private Label versionOfPatcher;
         private BindingSource instancesToPatchCollectionBindingSource;
         private DataGridViewCheckBoxColumn IsChecked;
-        private DataGridViewImageColumn dataGridViewImageColumn1;
+        private DataGridViewImageColumn installedIconDataGridViewImageColumn;
         private DataGridViewTextBoxColumn pathToInstanceDataGridViewTextBoxColumn;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
+        private DataGridViewTextBoxColumn versionDataGridViewTextBoxColumn;
         private DataGridViewImageColumn ProgressIconUpdate;
         private ImageList defaultIcon;
         private TextBox descriptionOfPatch;
@@ -52,9 +52,9 @@ namespace CumulativePatch
             this.updatesAvail = new Label();
             this.versionOfPatcher = new Label();
             this.defaultIcon = new ImageList(this.components);
-            this.dataGridViewImageColumn1 = new DataGridViewImageColumn();
+            this.installedIconDataGridViewImageColumn = new DataGridViewImageColumn();
             this.pathToInstanceDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
-            this.dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
+            this.versionDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
             this.instancesToPatchCollectionBindingSource = new BindingSource(this.components);
             ((ISupportInitialize)(this.patchIcon)).BeginInit();
             this.patchDescriptionHeader.SuspendLayout();
@@ -164,9 +164,9 @@ namespace CumulativePatch
             this.instancesToPatchGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.instancesToPatchGrid.Columns.AddRange(new DataGridViewColumn[] {
                 this.IsChecked,
-                this.dataGridViewImageColumn1,
+                this.installedIconDataGridViewImageColumn,
                 this.pathToInstanceDataGridViewTextBoxColumn,
-                this.dataGridViewTextBoxColumn1,
+                this.versionDataGridViewTextBoxColumn,
                 this.ProgressIconUpdate});
             this.instancesToPatchGrid.DataSource = this.instancesToPatchCollectionBindingSource;
             dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
@@ -249,17 +249,17 @@ namespace CumulativePatch
             this.defaultIcon.TransparentColor = Color.Transparent;
             this.defaultIcon.Images.SetKeyName(0, "app.ico");
             // 
-            // dataGridViewImageColumn1
+            // installedIconDataGridViewImageColumn
             // 
-            this.dataGridViewImageColumn1.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-            this.dataGridViewImageColumn1.DataPropertyName = "InstalledIcon";
+            this.installedIconDataGridViewImageColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            this.installedIconDataGridViewImageColumn.DataPropertyName = "InstalledIcon";
             dataGridViewCellStyle5.Alignment = DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle5.NullValue = resources.GetObject("dataGridViewCellStyle3.NullValue");
             dataGridViewCellStyle5.Padding = new Padding(3);
-            this.dataGridViewImageColumn1.DefaultCellStyle = dataGridViewCellStyle5;
-            this.dataGridViewImageColumn1.HeaderText = "";
-            this.dataGridViewImageColumn1.Name = "dataGridViewImageColumn1";
-            this.dataGridViewImageColumn1.Width = 5;
+            this.installedIconDataGridViewImageColumn.DefaultCellStyle = dataGridViewCellStyle5;
+            this.installedIconDataGridViewImageColumn.HeaderText = "";
+            this.installedIconDataGridViewImageColumn.Name = "installedIconDataGridViewImageColumn";
+            this.installedIconDataGridViewImageColumn.Width = 5;
             // 
             // pathToInstanceDataGridViewTextBoxColumn
             // 
@@ -268,15 +268,15 @@ namespace CumulativePatch
             this.pathToInstanceDataGridViewTextBoxColumn.HeaderText = "Location";
             this.pathToInstanceDataGridViewTextBoxColumn.Name = "pathToInstanceDataGridViewTextBoxColumn";
             // 
-            // dataGridViewTextBoxColumn1
+            // versionDataGridViewTextBoxColumn
             // 
-            this.dataGridViewTextBoxColumn1.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCellsExceptHeader;
-            this.dataGridViewTextBoxColumn1.DataPropertyName = "Version";
+            this.versionDataGridViewTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCellsExceptHeader;
+            this.versionDataGridViewTextBoxColumn.DataPropertyName = "Version";
             dataGridViewCellStyle6.Padding = new Padding(3);
-            this.dataGridViewTextBoxColumn1.DefaultCellStyle = dataGridViewCellStyle6;
-            this.dataGridViewTextBoxColumn1.HeaderText = "Version";
-            this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
-            this.dataGridViewTextBoxColumn1.Width = 5;
+            this.versionDataGridViewTextBoxColumn.DefaultCellStyle = dataGridViewCellStyle6;
+            this.versionDataGridViewTextBoxColumn.HeaderText = "Version";
+            this.versionDataGridViewTextBoxColumn.Name = "versionDataGridViewTextBoxColumn";
+            this.versionDataGridViewTextBoxColumn.Width = 5;
             // 
             // instancesToPatchCollectionBindingSource
             // 
