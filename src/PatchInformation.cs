@@ -254,7 +254,7 @@ namespace CumulativePatch
                                 createArgs = true;
                                 // Each path is appended quoted with a trailing space, giving for
                                 // example ... "C:\T\a.dat" "C:\T\b.dat" .
-                                ofDataArgs = ofDataArgs + "\"" + Path.Combine(PatchInformationCollection.tempFolder, dataFile) + "\" ";
+                                ofDataArgs = ofDataArgs + "\"" + dataFilePath + "\" ";
                             }
 
                         }
