@@ -111,8 +111,9 @@ namespace CumulativePatch
                         if (file != string.Empty)
                         {
                             Log.WriteLn(string.Format("Unzipping {0} from PatchFiles.zip and placing in {1}", file, tempFolder));
-                            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(tempFolder, entry.Name)));
-                            using (FileStream streamWriter = File.Create(Path.Combine(tempFolder, entry.Name)))
+                            string entryPath = Path.Combine(tempFolder, entry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                            using (FileStream streamWriter = File.Create(entryPath))
                             {
                                 int size = 2048;
                                 byte[] data = new byte[2048];
