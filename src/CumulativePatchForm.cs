@@ -198,6 +198,9 @@ namespace CumulativePatch
             // This scans every process on the machine, so its cost grows with the process count
             // and it runs once for each matching instance.
             Process[] processlist = Process.GetProcesses();
+            // Both folders end in a separator so a sibling folder such as "App10" does not match
+            // "App1".
+            string instanceFolder = pathToInstance.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
             foreach (Process theprocess in processlist)
             {
@@ -211,9 +214,8 @@ namespace CumulativePatch
                     // Strip off the file name and the remainder is the path that the process came out of.
                     string directoryName = Path.GetDirectoryName(fileName);                                            
                     
-                    // We found a match, do not patch this instance. Both end in a separator so a
-                    // sibling folder such as "App10" does not match "App1".
-                    if ((directoryName + Path.DirectorySeparatorChar).StartsWith(pathToInstance.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))
+                    // We found a match, do not patch this instance.
+                    if ((directoryName + Path.DirectorySeparatorChar).StartsWith(instanceFolder, StringComparison.InvariantCultureIgnoreCase))
                     {
                         Log.WriteLn(string.Format("{0} has a process launched from this folder and the instance is not valid for a patch.", pathToInstance));
                         return true;
